@@ -1,0 +1,67 @@
+using GalaSoft.MvvmLight.Messaging;
+using LiveProxiesWpf.Model;
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace LiveProxiesMVVM.View
+{
+    /// <summary>
+    /// Interaction logic for MainWindow.xaml
+    /// </summary>
+    public partial class MainWindow : Window
+    {
+        public MainWindow()
+        {
+            InitializeComponent();
+            Messenger.Default.Register<GalaSoft.MvvmLight.Messaging.NotificationMessage>(this, AddProxiesMessageReceived, false);
+            Messenger.Default.Register<string[]>(this, "EXPORT_VM_WIN", ExportProxiesMessageReceived, false);
+        }
+
+        private void ExportProxiesMessageReceived(string[] obj)
+        {
+           ExportProxiesWindow window = new ExportProxiesWindow();
+                window.Owner = this;
+                window.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+
+            Messenger.Default.Send<string[]>(obj, "EXPORT_WIN_VM");
+            window.ShowDialog();
+        }
+
+        void AddProxiesMessageReceived(GalaSoft.MvvmLight.Messaging.NotificationMessage msg)
+        {
+            if(msg.Notification.StartsWith("ShowAddProxiesDialog"))
+            {
+                AddProxiesWindow window = new AddProxiesWindow();
+                window.Owner = this;
+                window.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+                window.ShowDialog(); 
+            }
+        }
+
+        private void DragWindow(object sender, MouseButtonEventArgs e)
+        {
+            DependencyObject dep = (DependencyObject)sender;
+            Window window = Window.GetWindow(dep);
+            window.DragMove();
+        }
+
+        private void window_Loaded(object sender, RoutedEventArgs e)
+        {
+           
+                var columns = ((GridView)listView.View).Columns.Count;
+                double colWidth = listView.ActualWidth / columns;
+                for (int i = 0; i < ((GridView)listView.View).Columns.Count; i++)
+                {
+                    if (i == ((GridView)listView.View).Columns.Count - 1)
+                    {
+                        colWidth -= 25;
+                    }
+                    ((GridView)listView.View).Columns[i].Width = colWidth;
+                }
+        }
+    }
+
+  
+}
