@@ -1,4 +1,3 @@
-using GalaSoft.MvvmLight.Threading;
 using LiveProxiesMVVM.ViewModel;
 
 namespace LiveProxiesWpf.Model

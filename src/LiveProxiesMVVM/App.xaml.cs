@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace LiveProxiesMVVM
+{
+    public partial class App : Application
+    {
+    }
+}

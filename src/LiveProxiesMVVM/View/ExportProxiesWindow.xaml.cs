@@ -1,0 +1,12 @@
+using System.Windows;
+
+namespace LiveProxiesMVVM.View
+{
+    public partial class ExportProxiesWindow : Window
+    {
+        public ExportProxiesWindow()
+        {
+            InitializeComponent();
+        }
+    }
+}
