@@ -47,6 +47,17 @@ namespace LiveProxiesMVVM.View
             window.DragMove();
         }
 
+        // Export, Clear and Test: the first item names the combo; another item runs the combo's command (its Tag) with the item's text.
+        private void Combo_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            ComboBox combo = (ComboBox)sender;
+            if (combo.SelectedIndex > 0)
+            {
+                ((ICommand)combo.Tag).Execute(((ComboBoxItem)combo.SelectedItem).Content);
+                combo.SelectedIndex = 0;
+            }
+        }
+
         private void window_Loaded(object sender, RoutedEventArgs e)
         {
            

@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using System.Linq;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.CommandWpf;
 using GalaSoft.MvvmLight.Messaging;
@@ -12,10 +13,14 @@ namespace LiveProxiesMVVM.ViewModel
         public ObservableCollection<ProxyEntry> Proxies { get; } = new ObservableCollection<ProxyEntry>();
 
         public RelayCommand AddProxiesCommand { get; private set; }
+        public RelayCommand<string> ExportProxiesCommand { get; private set; }
+        public RelayCommand<string> ClearProxiesCommand { get; private set; }
 
         public MainViewModel()
         {
             AddProxiesCommand = new RelayCommand(() => Messenger.Default.Send(new NotificationMessage("ShowAddProxiesDialog")));
+            ExportProxiesCommand = new RelayCommand<string>(ExportProxies);
+            ClearProxiesCommand = new RelayCommand<string>(ClearProxies);
             Messenger.Default.Register<ObservableCollection<ProxyEntry>>(this, AddProxiesMessageReceived);
         }
 
@@ -24,6 +29,20 @@ namespace LiveProxiesMVVM.ViewModel
             foreach (var proxy in proxies)
             {
                 Proxies.Add(proxy);
+            }
+        }
+
+        void ExportProxies(string which)
+        {
+            string[] lines = Proxies.Where(p => which == "All" || p.Result == "Live").Select(p => p.ToString()).ToArray();
+            Messenger.Default.Send(lines, "EXPORT_VM_WIN");
+        }
+
+        void ClearProxies(string which)
+        {
+            foreach (var proxy in Proxies.Where(p => which == "All" || p.Result == "Dead").ToList())
+            {
+                Proxies.Remove(proxy);
             }
         }
     }
