@@ -1,6 +1,11 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
 using GalaSoft.MvvmLight.Messaging;
 using LiveProxiesMVVM.ViewModel;
 using LiveProxiesWpf.Model;
@@ -11,6 +16,11 @@ namespace LiveProxiesMVVM.Tests
     // One class: the tests share Messenger.Default, so they must not run side by side.
     public class MainViewModelTests
     {
+        static ProxyEntry Entry(string port, string result = " ", bool credentials = false)
+        {
+            return new ProxyEntry { Address = "127.0.0.1", Port = port, User = "u", Pass = "p", HasCredentials = credentials, Result = result };
+        }
+
         [Fact]
         public void AddShowsTheDialogAndListsTheSubmittedProxies()
         {
@@ -19,50 +29,80 @@ namespace LiveProxiesMVVM.Tests
             Messenger.Default.Register<NotificationMessage>(this, msg => notifications.Add(msg.Notification));
 
             viewModel.AddProxiesCommand.Execute(null);
-            Messenger.Default.Send(new ObservableCollection<ProxyEntry>
-            {
-                new ProxyEntry { Address = "10.0.0.1", Port = "8080" },
-                new ProxyEntry { Address = "10.0.0.2", Port = "3128", User = "u", Pass = "p", HasCredentials = true }
-            });
+            Messenger.Default.Send(new ObservableCollection<ProxyEntry> { Entry("80"), Entry("81", credentials: true) });
 
             Assert.Contains("ShowAddProxiesDialog", notifications);
-            Assert.Equal(new[] { "10.0.0.1:8080", "10.0.0.2:3128:u:p" }, viewModel.Proxies.Select(p => p.ToString()));
-        }
-
-        // A live entry with credentials, a dead one without, an untested one.
-        static MainViewModel WithTestedProxies()
-        {
-            var viewModel = new MainViewModel();
-            viewModel.Proxies.Add(new ProxyEntry { Address = "10.0.0.1", Port = "80", User = "u", Pass = "p", HasCredentials = true, Result = "Live" });
-            viewModel.Proxies.Add(new ProxyEntry { Address = "10.0.0.2", Port = "81", Result = "Dead" });
-            viewModel.Proxies.Add(new ProxyEntry { Address = "10.0.0.3", Port = "82" });
-            return viewModel;
+            Assert.Equal(new[] { "127.0.0.1:80", "127.0.0.1:81:u:p" }, viewModel.Proxies.Select(p => p.ToString()));
         }
 
         [Fact]
-        public void ExportSendsAllOrLiveEntriesAsLines()
+        public void ExportAndClearTakeAllOrTheLiveOrDeadEntries()
         {
-            var viewModel = WithTestedProxies();
+            var viewModel = new MainViewModel();
+            foreach (var entry in new[] { Entry("80", "Live", true), Entry("81", "Dead"), Entry("82") })
+            {
+                viewModel.Proxies.Add(entry);
+            }
             var sent = new List<string[]>();
             Messenger.Default.Register<string[]>(this, "EXPORT_VM_WIN", sent.Add);
 
             viewModel.ExportProxiesCommand.Execute("All");
             viewModel.ExportProxiesCommand.Execute("Live");
+            Assert.Equal(new[] { "127.0.0.1:80:u:p", "127.0.0.1:81", "127.0.0.1:82" }, sent[0]);
+            Assert.Equal(new[] { "127.0.0.1:80:u:p" }, sent[1]);
 
-            Assert.Equal(new[] { "10.0.0.1:80:u:p", "10.0.0.2:81", "10.0.0.3:82" }, sent[0]);
-            Assert.Equal(new[] { "10.0.0.1:80:u:p" }, sent[1]);
+            viewModel.ClearProxiesCommand.Execute("Dead");
+            Assert.Equal(new[] { "80", "82" }, viewModel.Proxies.Select(p => p.Port));
+            viewModel.ClearProxiesCommand.Execute("All");
+            Assert.Empty(viewModel.Proxies);
+        }
+
+        static string FreePort()
+        {
+            var socket = new TcpListener(IPAddress.Loopback, 0);
+            socket.Start();
+            string port = ((IPEndPoint)socket.LocalEndpoint).Port.ToString();
+            socket.Stop();
+            return port;
         }
 
         [Fact]
-        public void ClearRemovesDeadOrAllEntries()
+        public async Task TestFillsAnsweringProxiesAndMarksTheOthersDead()
         {
-            var viewModel = WithTestedProxies();
+            string port = FreePort();
+            using (var listener = new HttpListener())
+            {
+                // Both the proxy (it answers the absolute-form GET itself) and the check service.
+                listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+                listener.Start();
+                _ = Task.Run(() =>
+                {
+                    while (true)
+                    {
+                        var context = listener.GetContext();
+                        bool authorized = context.Request.Headers["Proxy-Authorization"] == "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("u:p"));
+                        byte[] body = Encoding.UTF8.GetBytes("{\"country\":\"Testland\",\"isp\":\"Test ISP\"}");
+                        context.Response.StatusCode = authorized ? 200 : 407;
+                        context.Response.OutputStream.Write(body, 0, body.Length);
+                        context.Response.Close();
+                    }
+                });
+                var viewModel = new MainViewModel { CheckUrl = "http://127.0.0.1:" + port + "/json" };
+                ProxyEntry live = Entry(port, credentials: true), unauthorized = Entry(port), unreachable = Entry(FreePort());
+                ProxyEntry tested = Entry(port, "Dead", true);
+                tested.Tested = true;
+                foreach (var entry in new[] { live, unauthorized, unreachable, tested })
+                {
+                    viewModel.Proxies.Add(entry);
+                }
 
-            viewModel.ClearProxiesCommand.Execute("Dead");
-            Assert.Equal(new[] { "10.0.0.1", "10.0.0.3" }, viewModel.Proxies.Select(p => p.Address));
+                await viewModel.TestProxies("Untested");
 
-            viewModel.ClearProxiesCommand.Execute("All");
-            Assert.Empty(viewModel.Proxies);
+                Assert.Equal(new object[] { "Live", "Testland", "Test ISP", true }, new object[] { live.Result, live.Country, live.Provider, live.Tested });
+                Assert.True(live.Ping >= 0);
+                Assert.All(new[] { unauthorized, unreachable }, dead => Assert.Equal(new object[] { "Dead", -1.0, true }, new object[] { dead.Result, dead.Ping, dead.Tested }));
+                Assert.Equal(new object[] { "Dead", " " }, new object[] { tested.Result, tested.Country });
+            }
         }
     }
 }

@@ -1,8 +1,17 @@
+using System;
 using System.Collections.ObjectModel;
+using System.Configuration;
+using System.Diagnostics;
 using System.Linq;
+using System.Runtime.Serialization.Json;
+using System.Text;
+using System.Threading.Tasks;
+using System.Xml;
+using System.Xml.Linq;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.CommandWpf;
 using GalaSoft.MvvmLight.Messaging;
+using Leaf.xNet;
 using LiveProxiesWpf.Model;
 
 
@@ -12,15 +21,19 @@ namespace LiveProxiesMVVM.ViewModel
     {
         public ObservableCollection<ProxyEntry> Proxies { get; } = new ObservableCollection<ProxyEntry>();
 
+        public string CheckUrl { get; set; } = ConfigurationManager.AppSettings["CheckUrl"];
+
         public RelayCommand AddProxiesCommand { get; private set; }
         public RelayCommand<string> ExportProxiesCommand { get; private set; }
         public RelayCommand<string> ClearProxiesCommand { get; private set; }
+        public RelayCommand<string> TestProxiesCommand { get; private set; }
 
         public MainViewModel()
         {
             AddProxiesCommand = new RelayCommand(() => Messenger.Default.Send(new NotificationMessage("ShowAddProxiesDialog")));
             ExportProxiesCommand = new RelayCommand<string>(ExportProxies);
             ClearProxiesCommand = new RelayCommand<string>(ClearProxies);
+            TestProxiesCommand = new RelayCommand<string>(which => TestProxies(which));
             Messenger.Default.Register<ObservableCollection<ProxyEntry>>(this, AddProxiesMessageReceived);
         }
 
@@ -44,6 +57,38 @@ namespace LiveProxiesMVVM.ViewModel
             {
                 Proxies.Remove(proxy);
             }
+        }
+
+        public Task TestProxies(string which)
+        {
+            var entries = Proxies.Where(p => which == "All" || !p.Tested).ToList();
+            return Task.WhenAll(entries.Select(entry => Task.Run(() => TestProxy(entry))));
+        }
+
+        void TestProxy(ProxyEntry entry)
+        {
+            try
+            {
+                using (var request = new HttpRequest())
+                {
+                    request.Proxy = ProxyClient.Parse(ProxyType.HTTP, entry.ToString());
+                    request.ConnectTimeout = 5000;
+                    var stopwatch = Stopwatch.StartNew();
+                    string body = request.Get(CheckUrl).ToString();
+                    entry.Ping = stopwatch.ElapsedMilliseconds;
+                    var reader = JsonReaderWriterFactory.CreateJsonReader(Encoding.UTF8.GetBytes(body), XmlDictionaryReaderQuotas.Max);
+                    XElement json = XElement.Load(reader);
+                    entry.Country = (string)json.Element("country");
+                    entry.Provider = (string)json.Element("isp");
+                    entry.Result = "Live";
+                }
+            }
+            catch (Exception)
+            {
+                entry.Ping = -1;
+                entry.Result = "Dead";
+            }
+            entry.Tested = true;
         }
     }
 }

@@ -73,7 +73,15 @@ namespace LiveProxiesWpf.Model
             }
         }
 
-        public double Ping { get; set; } = -1;
+        private double ping = -1;
+        public double Ping
+        {
+            get { return ping; }
+            set
+            {
+                Set(() => Ping, ref ping, value);
+            }
+        }
 
         public bool HasCredentials { get; set; }
 
