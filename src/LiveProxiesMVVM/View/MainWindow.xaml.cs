@@ -15,7 +15,7 @@ namespace LiveProxiesMVVM.View
         public MainWindow()
         {
             InitializeComponent();
-            Messenger.Default.Register<GalaSoft.MvvmLight.Messaging.NotificationMessage>(this, AddProxiesMessageReceived, false);
+            Messenger.Default.Register<NotificationMessage>(this, AddProxiesMessageReceived, false);
             Messenger.Default.Register<string[]>(this, "EXPORT_VM_WIN", ExportProxiesMessageReceived, false);
         }
 
@@ -29,7 +29,7 @@ namespace LiveProxiesMVVM.View
             window.ShowDialog();
         }
 
-        void AddProxiesMessageReceived(GalaSoft.MvvmLight.Messaging.NotificationMessage msg)
+        void AddProxiesMessageReceived(NotificationMessage msg)
         {
             if(msg.Notification.StartsWith("ShowAddProxiesDialog"))
             {
@@ -63,9 +63,9 @@ namespace LiveProxiesMVVM.View
            
                 var columns = ((GridView)listView.View).Columns.Count;
                 double colWidth = listView.ActualWidth / columns;
-                for (int i = 0; i < ((GridView)listView.View).Columns.Count; i++)
+                for (int i = 0; i < columns; i++)
                 {
-                    if (i == ((GridView)listView.View).Columns.Count - 1)
+                    if (i == columns - 1)
                     {
                         colWidth -= 25;
                     }
