@@ -49,7 +49,7 @@ namespace LiveProxiesMVVM.ViewModel
         ObservableCollection<ProxyEntry> ParseProxyInput()
         {
             var proxiesFound = new ObservableCollection<ProxyEntry>();
-            string[] input = SubmissionText.Split('\n').Where(l => !string.IsNullOrWhiteSpace(l) && !string.IsNullOrEmpty(l)).ToArray();
+            string[] input = SubmissionText.Split('\n').Where(l => !string.IsNullOrWhiteSpace(l)).ToArray();
             
             for(int i = 0; i < input.Length; i++)
             {
